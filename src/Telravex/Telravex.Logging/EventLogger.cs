@@ -95,7 +95,7 @@ namespace Telravex.Logging
         public static void LogEvent(string message, System.Diagnostics.TraceEventType eventType)
         {
             StackTrace stackTrace = new StackTrace();
-            StackFrame frame = stackTrace.GetFrame(1);
+            StackFrame frame = stackTrace.GetFrame(stackTrace.GetFrame(1).GetMethod().DeclaringType == typeof(EventLogger) ? 2 : 1);
             string empty1 = string.Empty;
             string empty2 = string.Empty;
             MethodBase method = frame.GetMethod();
