@@ -44,12 +44,12 @@ namespace Telravex.Logging
                 }
             }
             MethodBase targetSite = ex.TargetSite;
-            if (targetSite != (MethodBase)null)
+            if (targetSite != null)
             {
                 string empty = string.Empty;
-                if (targetSite.DeclaringType != (Type)null)
+                if (targetSite.DeclaringType != null)
                     empty = targetSite.DeclaringType.FullName;
-                str1.AppendFormat("Method {0}.{1}():\r\n{2}\r\n", (object)empty, (object)targetSite.Name, (object)strCustomerID);
+                str1.AppendFormat("Method {0}.{1}():\r\n{2}\r\n", empty, targetSite.Name, strCustomerID);
             }
 
             str1.AppendLine(ex.Message);
@@ -99,9 +99,9 @@ namespace Telravex.Logging
             string empty1 = string.Empty;
             string empty2 = string.Empty;
             MethodBase method = frame.GetMethod();
-            if (method != (MethodBase)null)
+            if (method != null)
             {
-                if (method.DeclaringType != (Type)null)
+                if (method.DeclaringType != null)
                     empty1 = method.DeclaringType.FullName;
                 empty2 = method.Name;
             }
@@ -123,7 +123,7 @@ namespace Telravex.Logging
 
 
 
-            message = string.Format("Method {0}.{1}():\r\n{2}\r\n{3}", (object)empty1, (object)empty2, (object)message, strCustomerID);
+            message = string.Format("Method {0}.{1}():\r\n{2}\r\n{3}", empty1, empty2, message, strCustomerID);
             EventLogger.Write(message, eventType);
         }
 
