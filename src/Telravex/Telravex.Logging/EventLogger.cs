@@ -46,10 +46,10 @@ namespace Telravex.Logging
             MethodBase targetSite = ex.TargetSite;
             if (targetSite != null)
             {
-                string empty = string.Empty;
+                string typeName = string.Empty;
                 if (targetSite.DeclaringType != null)
-                    empty = targetSite.DeclaringType.FullName;
-                str1.AppendFormat("Method {0}.{1}():\r\n{2}\r\n", empty, targetSite.Name, strCustomerID);
+                    typeName = targetSite.DeclaringType.FullName;
+                str1.AppendFormat("Method {0}.{1}():\r\n{2}\r\n", typeName, targetSite.Name, strCustomerID);
             }
 
             str1.AppendLine(ex.Message);
@@ -96,14 +96,14 @@ namespace Telravex.Logging
         {
             StackTrace stackTrace = new StackTrace();
             StackFrame frame = stackTrace.GetFrame(stackTrace.GetFrame(1).GetMethod().DeclaringType == typeof(EventLogger) ? 2 : 1);
-            string empty1 = string.Empty;
-            string empty2 = string.Empty;
+            string typeName = string.Empty;
+            string methodName = string.Empty;
             MethodBase method = frame.GetMethod();
             if (method != null)
             {
                 if (method.DeclaringType != null)
-                    empty1 = method.DeclaringType.FullName;
-                empty2 = method.Name;
+                    typeName = method.DeclaringType.FullName;
+                methodName = method.Name;
             }
 
             string strCustomerID = "";
@@ -123,7 +123,7 @@ namespace Telravex.Logging
 
 
 
-            message = string.Format("Method {0}.{1}():\r\n{2}\r\n{3}", empty1, empty2, message, strCustomerID);
+            message = string.Format("Method {0}.{1}():\r\n{2}\r\n{3}", typeName, methodName, message, strCustomerID);
             EventLogger.Write(message, eventType);
         }
 
